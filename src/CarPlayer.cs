@@ -11,7 +11,7 @@ public class CarPlayer : CarEngine
     public GUIStyle buttonStyle;
     private Rect tormozRect;
     private Rect gazRect;
-    Transform[] checkPoints;
+    public Transform[] checkPoints;
     public int ccp = 0;
     //// Use this for initialization
     public override void Start()
