@@ -32,7 +32,6 @@ namespace UnityEngine
 
         internal Numerics.Vector3 N { get { return new Numerics.Vector3(x, y, z); } }
         internal static Vector3 From(Numerics.Vector3 v) { return new Vector3(v.X, v.Y, v.Z); }
-        public override string ToString() { return string.Format("({0:F2}, {1:F2}, {2:F2})", x, y, z); }
     }
 
     public struct Vector2
