@@ -18,15 +18,14 @@ public class CarAudio : MonoBehaviour
     void Start()
     {
         CE = GetComponent<CarEngine>();
-        if (engineLoop)
+        if (engineLoop && SoundPlayer.Enabled)
         {
             engineSource.clip = engineLoop;
             engineSource.loop = true;
             engineSource.Play();
         }
 
-        // Checked after the loop has started, so with sound off the engine source keeps playing at
-        // its last pitch.
+        // With sound off the engine loop never starts, and this component stays disabled.
         this.enabled = SoundPlayer.Enabled;
     }
 
@@ -46,6 +45,11 @@ public class CarAudio : MonoBehaviour
 
     void OnCollisionEnter(Collision col)
     {
+        // Collision messages reach disabled components too.
+        if (!enabled)
+        {
+            return;
+        }
         // Hitting "ground" counts as landing. Leaving it, in OnCollisionExit, counts as a jump.
         if (col.transform.tag == "ground")
         {
@@ -66,6 +70,10 @@ public class CarAudio : MonoBehaviour
 
     void OnCollisionExit(Collision col)
     {
+        if (!enabled)
+        {
+            return;
+        }
         if (col.transform.tag == "ground")
         {
             if (jumpStart)

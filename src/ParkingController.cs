@@ -8,6 +8,7 @@ public class ParkingController : MonoBehaviour
     public ColCotroller[] colliders;
 
     public CarPlayer cp;
+    private bool wasWin;
 	void Start ()
     {
         float sizeY = Interface.FullScreen.height;
@@ -62,7 +63,12 @@ public class ParkingController : MonoBehaviour
         if (win == true)
         {
             UserInterface.Instance.Mode = InterfaceMode.Win;
-            SoundPlayer.PlaySound("win");
+            // The sound plays once each time every zone becomes occupied, not on every frame.
+            if (!wasWin)
+            {
+                SoundPlayer.PlaySound("win");
+            }
         }
+        wasWin = win;
 	}
 }

@@ -41,8 +41,9 @@ public class RuleTests
         zones[1].SendMessage("OnTriggerStay", car);
         Scene.RunFrame();
         Assert.Equal(InterfaceMode.Win, level.UI.Mode);
-        Assert.Contains("win", Played(level.Sound.GetComponent<AudioSource>()));
         Assert.Contains("Win", GUI.drawn);
+        Scene.RunFrame();
+        Assert.Equal(new[] { "win" }, Played(level.Sound.GetComponent<AudioSource>()));
     }
 
     [Fact]
@@ -126,6 +127,13 @@ public class RuleTests
         Level.Run(2);
         Assert.False(level.Audio.enabled);
         Assert.Equal(1, level.Audio.engineSource.pitch);
+        Assert.False(level.Audio.engineSource.isPlaying);
+
+        GameObject car = level.Car.gameObject, ground = new GameObject("Ground") { tag = "ground" };
+        car.SendMessage("OnCollisionEnter", new Collision(ground));
+        car.SendMessage("OnCollisionExit", new Collision(ground));
+        car.SendMessage("OnCollisionEnter", new Collision(level.Fence.gameObject));
+        Assert.Empty(level.Audio.audioSource.playedClips);
     }
 
     [Fact]
