@@ -337,7 +337,7 @@ public class CarEngine : MonoBehaviour
             {
                 // A grounded wheel graphic sits one radius above the contact point along the
                 // collider's up.
-                wheel.WheelGraphic.localPosition = ((col.transform.up) * (col.radius + col.transform.InverseTransformPoint(wheelHit.point).y));
+                wheel.WheelGraphic.localPosition = ((Vector3.up) * (col.radius + col.transform.InverseTransformPoint(wheelHit.point).y));
                 wheel.WheelVelo = rbody.GetPointVelocity(wheelHit.point);
                 wheel.GroundSpeed = wheel.WheelGraphic.InverseTransformDirection(wheel.WheelVelo);
             }
@@ -406,7 +406,11 @@ public class CarEngine : MonoBehaviour
         // True while the handbrake is on and until x has recovered.
         if (initialDragMultiplierX > dragMultiplier.x)
         {
-            resultDrag.x = resultDrag.x / (relativeVelocity.magnitude / (topSpeed / (1f + 2f * handbrakeXDragFactor)));
+            // At rest the sideways drag is already 0; dividing by the zero speed would make it NaN.
+            if (relativeVelocity.magnitude > 0)
+            {
+                resultDrag.x = resultDrag.x / (relativeVelocity.magnitude / (topSpeed / (1f + 2f * handbrakeXDragFactor)));
+            }
             resultDrag.z = resultDrag.z * (1f + Mathf.Abs(Vector3.Dot(rbody.velocity.normalized, tform.forward)));
             resultDrag += rbody.velocity * Mathf.Clamp01(rbody.velocity.magnitude / topSpeed);
         }
@@ -514,8 +518,9 @@ public class CarEngine : MonoBehaviour
         }
 
         rbodyVelocity = rbody.velocity;
-        // Uses the same 1 + gear / 3 factor as relativeSpeed. CarAudio reads this for pitch.
-        relativeEnginePower = Mathf.Abs(currentEnginePower / maxForce) * ((1 + currentGear / 3));
+        // Uses the same 1 + gear / 3 factor as relativeSpeed. CarAudio reads this for pitch. Reverse
+        // (gear 0) has no forward cap, so it is measured against the reverse cap.
+        relativeEnginePower = Mathf.Abs(currentEnginePower / (currentGear == 0 ? engineForceRear : maxForce)) * ((1 + currentGear / 3));
     }
 
     void CalculateState()
@@ -605,7 +610,7 @@ public class CarEngine : MonoBehaviour
 
                 // Pivots on the midpoint of the first two front wheels, so two are needed. v·(1 −
                 // v/topSpeed) peaks at half topSpeed.
-                tform.RotateAround(tform.TransformPoint((frontWheels[0].localPosition + frontWheels[1].localPosition) * 0.5f),
+                tform.RotateAround((frontWheels[0].position + frontWheels[1].position) * 0.5f,
                             tform.up,
                             rbody.velocity.magnitude * Mathf.Clamp01(1f - rbody.velocity.magnitude / topSpeed) * handbrakeDirection * Time.deltaTime * 5);
             }
@@ -615,8 +620,8 @@ public class CarEngine : MonoBehaviour
 
     /// <summary>
     /// Fits a parabola through three neighbouring table points and solves it for power at the given
-    /// speed, rounded. The table must stay sorted by Speed. The search stops at Count - 2 so
-    /// steps[i + 1] exists.
+    /// speed, rounded. The table must stay sorted by Speed. The search starts at 1 so steps[i - 1]
+    /// exists and stops at Count - 2 so steps[i + 1] exists.
     /// </summary>
     private float SpeedToEnginePower(float Speed)
     {
@@ -645,7 +650,7 @@ public class CarEngine : MonoBehaviour
         steps.Add(new STEP(109.54f, 12000f));
         steps.Add(new STEP(122.47f, 15000f));
 
-        int i = 0;
+        int i = 1;
         while (i < steps.Count - 2 && steps[i].Speed < Speed)
         {
             i++;

@@ -24,6 +24,15 @@ public class ControlTests
         Level.Run(1);
         Assert.True(level.Speed < 0);
         Assert.Equal(0, level.Car.CurrentGear);
+        Assert.InRange(level.Car.RelativeEnginePower, 0, 1);
+
+        // A slow car's first gear tops out below the engine power table.
+        level = Level.Build();
+        level.Car.topSpeed = 10;
+        Scene.RunFrame();
+        Input.touches = new[] { Level.TouchAt(level.Parking.acceleration.ControlRect, 0) };
+        Level.Run(1);
+        Assert.True(level.Speed > 0);
     }
 
     [Fact]
