@@ -295,10 +295,9 @@ public class CarEngine : MonoBehaviour
 
     private void CarIsFlipped()
     {
-        Vector3 tmp = tform.localEulerAngles;
         // A roll between 80° and 280°, meaning on the side or roof, for resetTime continuous
         // seconds rights the car.
-        if ((tmp.z > 80) && (tform.localEulerAngles.z < 280))
+        if ((tform.localEulerAngles.z > 80) && (tform.localEulerAngles.z < 280))
         {
             resetTimer += Time.deltaTime;
         }
@@ -319,7 +318,6 @@ public class CarEngine : MonoBehaviour
         tform.rotation = Quaternion.LookRotation(tform.forward);
         tform.position += Vector3.up * 0.5f;
         rbody.velocity = Vector3.zero;
-        rbody.angularVelocity = Vector3.zero;
         rbody.angularVelocity = Vector3.zero;
         resetTimer = 0f;
         currentEnginePower = 0f;
@@ -432,7 +430,7 @@ public class CarEngine : MonoBehaviour
 
     private void UpdateFriction(Vector3 relativeVelocity)
     {
-        float recilinearForce = Mathf.Abs(relativeVelocity.x);
+        float sidewaysForce = Mathf.Abs(relativeVelocity.x);
         float handBrakeForce = 0f;
         if (!HaveTheSameSign(relativeVelocity.z, boost))
         {
@@ -442,8 +440,8 @@ public class CarEngine : MonoBehaviour
         // Grip falls with sideways speed. When the throttle opposes motion it also falls with
         // forward speed squared. It is clamped to [friction / 6, friction] using integer division.
         // Example: friction 60 at 2 m/s sideways gives 40 and 20.
-        wfc.extremumValue = Mathf.Clamp(friction - (recilinearForce + handBrakeForce) * 10, friction / 6, friction);
-        wfc.asymptoteValue = Mathf.Clamp(friction - (recilinearForce + handBrakeForce) * 20, friction / 6, friction);
+        wfc.extremumValue = Mathf.Clamp(friction - (sidewaysForce + handBrakeForce) * 10, friction / 6, friction);
+        wfc.asymptoteValue = Mathf.Clamp(friction - (sidewaysForce + handBrakeForce) * 20, friction / 6, friction);
         float brake = 0f;
         if (boost == 0 && Mathf.Abs(relativeVelocity.z) < 10f)
         {
@@ -590,14 +588,14 @@ public class CarEngine : MonoBehaviour
             if (steer != 0)
             {
                 // This is 3 / cos(steer · 30°), the turn radius. Full steer gives 3.46.
-                float angle = 3 / Mathf.Sin((90 - steer * 30) * Mathf.Deg2Rad);
+                float turnRadius = 3 / Mathf.Sin((90 - steer * 30) * Mathf.Deg2Rad);
                 // Yaw rate is v / radius, clamped to ±(1 + mobility / 5). With mobility 1 that is
                 // ±1.2 rad/s.
-                float steerVelocity = Mathf.Clamp(relativeVelocity.z / angle,
+                float steerVelocity = Mathf.Clamp(relativeVelocity.z / turnRadius,
                                                 -1f - mobility / 5,
                                                 1f + mobility / 5);//steer rotation
 
-                tform.RotateAround(tform.position + tform.right * angle * steer,
+                tform.RotateAround(tform.position + tform.right * turnRadius * steer,
                                     tform.up,
                                     steerVelocity * Mathf.Rad2Deg * Time.deltaTime * steer);
             }
