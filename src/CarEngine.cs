@@ -129,7 +129,7 @@ public class CarEngine : MonoBehaviour
         // Fraction of the current gear's top speed. The integer factor 1 + currentGear / 3 is 1
         // for gears 0–2 and 2 for gears 3–5. Example: topSpeed 50 at 25 m/s is gear 3, so 25 / 30
         // * 2 = 1.67.
-        relativeSpeed = (relativeVelocity.z / gearSpeeds[currentGear]) * ((1 + currentGear / 3));
+        relativeSpeed = (relativeVelocity.z / gearSpeeds[currentGear]) * (1 + currentGear / 3);
 
         CarIsFlipped();
         UpdateWheelGraphics(relativeVelocity);
@@ -264,7 +264,7 @@ public class CarEngine : MonoBehaviour
         {
             if (i > 1)
             {
-                gearSpeeds[i] = ((topSpeed) * velF) + gearSpeeds[i - 1];
+                gearSpeeds[i] = (topSpeed * velF) + gearSpeeds[i - 1];
             }
             else
             {
@@ -335,7 +335,7 @@ public class CarEngine : MonoBehaviour
             {
                 // A grounded wheel graphic sits one radius above the contact point along the
                 // collider's up.
-                wheel.WheelGraphic.localPosition = ((Vector3.up) * (col.radius + col.transform.InverseTransformPoint(wheelHit.point).y));
+                wheel.WheelGraphic.localPosition = Vector3.up * (col.radius + col.transform.InverseTransformPoint(wheelHit.point).y);
                 wheel.WheelVelo = rbody.GetPointVelocity(wheelHit.point);
                 wheel.GroundSpeed = wheel.WheelGraphic.InverseTransformDirection(wheel.WheelVelo);
             }
@@ -344,7 +344,7 @@ public class CarEngine : MonoBehaviour
                 // In the air, the graphic hangs at full suspension travel. Spin decays 1% per
                 // frame; on driven wheels the factor is 0.99 + 0.02 * boost, so 1.01 at full
                 // throttle.
-                wheel.WheelGraphic.position = col.transform.position + ((-col.transform.up) * suspensionRange);
+                wheel.WheelGraphic.position = col.transform.position + (-col.transform.up * suspensionRange);
                 if (wheel.SteerWheel)
                 {
                     wheel.WheelVelo *= 0.99f;
@@ -462,7 +462,7 @@ public class CarEngine : MonoBehaviour
     {
         // The cap grows linearly with gear. The ratio uses integer division: with 5 gears, gear 0
         // gives 2 and gears 1–5 give 1.
-        float maxForce = EngineForceMax * currentGear / (numberOfGears);
+        float maxForce = EngineForceMax * currentGear / numberOfGears;
         float powerGearRatio = Mathf.Clamp(numberOfGears / (currentGear + 2), 1, 3);
 
         if (handbrake)
@@ -518,7 +518,7 @@ public class CarEngine : MonoBehaviour
         rbodyVelocity = rbody.velocity;
         // Uses the same 1 + gear / 3 factor as relativeSpeed. CarAudio reads this for pitch. Reverse
         // (gear 0) has no forward cap, so it is measured against the reverse cap.
-        relativeEnginePower = Mathf.Abs(currentEnginePower / (currentGear == 0 ? engineForceRear : maxForce)) * ((1 + currentGear / 3));
+        relativeEnginePower = Mathf.Abs(currentEnginePower / (currentGear == 0 ? engineForceRear : maxForce)) * (1 + currentGear / 3);
     }
 
     void CalculateState()
@@ -559,12 +559,12 @@ public class CarEngine : MonoBehaviour
             }
             else
             {
-                force = (currentEnginePower) * rbody.mass;
+                force = currentEnginePower * rbody.mass;
             }
 
             // Gears 0 and 1 scale force by gearSpeeds / (|v| + 1). With topSpeed 50 this is ×10 at
             // rest and ×1 at 9 m/s.
-            if (currentGear < 2f)
+            if (currentGear < 2)
             {
                 force *= (gearSpeeds[currentGear] / (Mathf.Abs(relativeVelocity.z) + 1f));
             }
@@ -601,7 +601,7 @@ public class CarEngine : MonoBehaviour
             }
 
             // Yaw rate is damped by 1/20 per step and kept within ±5 rad/s.
-            rbody.angularVelocity = new Vector3(rbody.angularVelocity.x, Mathf.Clamp((rbody.angularVelocity.y) - (rbody.angularVelocity.y / 20), -5, 5), rbody.angularVelocity.z);
+            rbody.angularVelocity = new Vector3(rbody.angularVelocity.x, Mathf.Clamp(rbody.angularVelocity.y - (rbody.angularVelocity.y / 20), -5, 5), rbody.angularVelocity.z);
             if (handbrake)
             {
                 handbrakeDirection = Mathf.Clamp(rbody.angularVelocity.y * 5, -1f, 1f) * Mathf.Sign(relativeVelocity.z);
@@ -720,7 +720,7 @@ public class CarEngine : MonoBehaviour
         Vector3 vel = tform.InverseTransformDirection(rbody.velocity);
         float prevSpeed = currentGear != 0 ? gearSpeeds[currentGear - 1] : 0;
         float gearState = ((vel.z - prevSpeed) / (gearSpeeds[currentGear - (int)prevSpeed]))
-                         * ((1f - (currentGear * 0.1f))) + currentGear * 0.1f;
+                         * (1f - currentGear * 0.1f) + currentGear * 0.1f;
         return gearState;
     }
 }
